@@ -40,5 +40,20 @@ namespace RalneVo
 		    Finalize();
             GC.SuppressFinalize(this);
 	    }
+
+	    private void Finalize()
+	    {
+		    // Init never ran, so no sink was advised.
+		    if (m_ConnectionPoint == null)
+		    {
+			    return;
+		    }
+		    foreach (_IKTSTrialWareReqEvents_SinkHelper SinkHelper in m_aEventSinkHelpers)
+		    {
+			    m_ConnectionPoint.Unadvise(SinkHelper.m_dwCookie);
+		    }
+		    Marshal.ReleaseComObject(m_ConnectionPoint);
+		    m_ConnectionPoint = null;
+	    }
     }
 }
