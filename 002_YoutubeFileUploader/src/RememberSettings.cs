@@ -140,6 +140,21 @@ namespace YoutubeFileUploader
 
         }
       #endregion
+      #region Encryption
+        public string Encryption(string PlainText)
+      {
+          try
+          {
+              byte[] plainBytes = Encoding.Unicode.GetBytes(PlainText);
+              byte[] encryBytes = CreateDES(ID_ENCRYPTION_KEY).CreateEncryptor().TransformFinalBlock(plainBytes, 0, plainBytes.Length);
+              return Convert.ToBase64String(encryBytes);
+          }
+          catch (Exception)
+          {
+              return null;
+          }
+      }
+      #endregion
       #region Decryption
         public string Decryption(string CypherText)
       {

@@ -78,7 +78,7 @@ namespace YoutubeFileUploader
         string developerKey = "YOUR_DEVELOPER_KEY";
         public string strUserName, strPassword;
         string strTitle,  strPrivacy, strDescription, strTags, strCategory,strFilenames;
-        VideoSettings vSetting = new VideoSettings();
+        UploadSettings vSetting = new UploadSettings();
         
         #endregion
 

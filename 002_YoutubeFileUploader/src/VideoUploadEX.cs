@@ -52,7 +52,7 @@ namespace YoutubeFileUploader
      
 
         private string developerKey = "YOUR_DEVELOPER_KEY";
-        VideoSettings vSetting = new VideoSettings();
+        UploadSettings vSetting = new UploadSettings();
 
         public int UploadRetyCount
         {
@@ -302,7 +302,7 @@ namespace YoutubeFileUploader
 
                 newVideo.Title = strTitle;
                 newVideo.Description = strDescription;
-                newVideo.Tags.Add(new MediaCategory("Autos", "http://gdata.youtube.com/schemas/2007/categories.cat"));
+                newVideo.Tags.Add(new MediaCategory(strCategory, "http://gdata.youtube.com/schemas/2007/categories.cat"));
                 // Only the exact string "Private" makes the video private. Any other value,
                 // including empty, uploads it as public.
                 if (strPrivacy == "Private")
