@@ -1,10 +1,11 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 
 namespace YoutubeFileUploader.Tests
 {
     /// <summary>
-    /// Runs the start's commands in a folder of their own (its local application data) and
+    /// Runs the start's commands in a folder of their own (also their local application data) and
     /// returns what they print.
     /// </summary>
     public abstract class Start : IDisposable
@@ -23,20 +24,21 @@ namespace YoutubeFileUploader.Tests
             Directory.Delete(m_strFolder, true);
         }
 
-        protected static string Run(params string[] args)
+        /// <summary>
+        /// Starts the built exe beside the tests, as the README's start command does.
+        /// </summary>
+        protected string Run(params string[] args)
         {
-            StringWriter objOutput = new StringWriter();
-            TextWriter objConsole = Console.Out;
-            Console.SetOut(objOutput);
-            try
+            ProcessStartInfo objStartInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "YoutubeFileUploader.exe") + "\" \"" + string.Join("\" \"", args) + "\"");
+            objStartInfo.UseShellExecute = false;
+            objStartInfo.RedirectStandardOutput = true;
+            objStartInfo.WorkingDirectory = m_strFolder;
+            using (Process objProcess = Process.Start(objStartInfo))
             {
-                Program.Main(args);
+                string strOutput = objProcess.StandardOutput.ReadToEnd();
+                objProcess.WaitForExit();
+                return strOutput;
             }
-            finally
-            {
-                Console.SetOut(objConsole);
-            }
-            return objOutput.ToString();
         }
 
         protected static int Count(string strOutput, string strLineStart)

@@ -9,7 +9,7 @@ namespace YoutubeFileUploader
     /// The start: typed commands that create the program's classes and set them going. Ctrl+C
     /// stops a running split or upload through its own stop method.
     /// </summary>
-    public static class Program
+    static class Program
     {
         const string USAGE = "Commands:\n" +
             "  login <username> <password>\n" +
@@ -20,7 +20,7 @@ namespace YoutubeFileUploader
             "  split <minutes> <format> <folder> <video>...\n" +
             "  splitupload <minutes> <format> <folder> <number>";
 
-        public static void Main(string[] args)
+        static void Main(string[] args)
         {
             switch (args.Length > 0 ? args[0] : string.Empty)
             {

@@ -117,6 +117,7 @@ namespace YoutubeFileUploader
                 splitvideo.Duration = this.m_SplitSettings.VideoDuration;
                 splitvideo.Format = this.m_SplitSettings.Videoformat;
                 splitvideo.SourcefileNames = new string[] { strVideoFile };
+                splitvideo.Split += new SplitVideo.delegateSplit(splitvideo_Split);
                 try
                 {
                     //call split video method
@@ -160,21 +161,39 @@ namespace YoutubeFileUploader
                         return;
                     }
             //Upload files to Youtube
+            List<VideoUploadEX> uploadfilelist = new List<VideoUploadEX>();
             foreach (string strOutputFile in splitvideo.OutputFiles)
             {
                 //Raise Upload started event
                 this.On_Status_Changed(this,StatusType.UploadStarted, "Uploading " + strOutputFile + " ...");
-                // One settings object is reused for every part, so all parts share title, tags,
-                // description, category and privacy.
-                a.Filename = strOutputFile;
-                a.Upload(new List<VideoUploadEX>() { a});
+                // Each part gets its own item with the settings' title, tags, description,
+                // category and privacy, so that a's one run uploads every part once.
+                VideoUploadEX objPart = new VideoUploadEX();
+                objPart.UserName = a.UserName;
+                objPart.Password = a.Password;
+                objPart.Title = a.Title;
+                objPart.Tags = a.Tags;
+                objPart.Description = a.Description;
+                objPart.Category = a.Category;
+                objPart.Privacy = a.Privacy;
+                objPart.Filename = strOutputFile;
+                uploadfilelist.Add(objPart);
                  //Raise Upload Completed event
                 this.On_Status_Changed(this, StatusType.UploadCompleted, "Uploaded " + strOutputFile);
             }
+            a.Upload(uploadfilelist);
         }
     }
         }
         #region Function
+        /// <summary>
+        /// SplitVideoMethod raises Split with no null check, so it needs a handler.
+        /// </summary>
+        void splitvideo_Split(SplitVideo objSplitVideo)
+        {
+
+        }
+
         /// <summary>
         /// This method is used to handle Events
         /// </summary>
