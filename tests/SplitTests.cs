@@ -17,14 +17,28 @@ namespace YoutubeFileUploader.Tests
             return strVideo;
         }
 
+        /// <summary>
+        /// A video's length in seconds, as ffprobe gives it.
+        /// </summary>
+        static string Seconds(string strVideo)
+        {
+            Process objProcess = Process.Start(new ProcessStartInfo("ffprobe", "-v error -show_entries format=duration -of csv=p=0 " + strVideo) { UseShellExecute = false, RedirectStandardOutput = true });
+            string strSeconds = objProcess.StandardOutput.ReadToEnd().Trim();
+            objProcess.WaitForExit();
+            return strSeconds;
+        }
+
         [Fact]
         public void VideoIsSplitIntoParts()
         {
             string strParts = Path.Combine(m_strFolder, "parts");
             Directory.CreateDirectory(strParts);
-            string strOutput = Run("split", "1", "mp4", strParts, MakeVideo(150));
-            Assert.Equal(3, Count(strOutput, "Part: "));
-            Assert.Equal(3, Directory.GetFiles(strParts, "*.mp4").Length);
+            string strOutput = Run("split", "1", "mp4", strParts, MakeVideo(150), MakeVideo(90));
+            Assert.Equal(5, Count(strOutput, "Part: "));
+            Assert.Equal(5, Directory.GetFiles(strParts, "*.mp4").Length);
+            // The second video's parts are cut from its own start
+            Assert.Equal("60.000000", Seconds(Path.Combine(strParts, "clip90_0.mp4")));
+            Assert.Equal("30.000000", Seconds(Path.Combine(strParts, "clip90_1.mp4")));
             Assert.Contains("clip150.mp4 | Splitted", Run("list"));
         }
 
@@ -41,7 +55,7 @@ namespace YoutubeFileUploader.Tests
             Assert.Equal(3, Uploaded("alice").Length);
             for (int i = 0; i < 3; i++)
             {
-                Assert.Contains(strParts + "\\" + i + ".mp4\nTitle: Long one", strRecords);
+                Assert.Contains(strParts + "\\clip150_" + i + ".mp4\nTitle: Long one", strRecords);
             }
         }
 

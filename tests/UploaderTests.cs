@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +18,10 @@ namespace YoutubeFileUploader.Tests
             Assert.NotNull(objLogin.Load());
             Assert.Equal("alice", objLogin.Username);
             Assert.Equal("s3cret", objLogin.DecriptPassword);
+            // Saved again, as a login screen does, the plain password stays out of the file
+            objLogin.Password = objLogin.Encryption("s3cret");
+            Assert.True(objLogin.Save());
+            Assert.DoesNotContain("s3cret", File.ReadAllText(Path.Combine(m_strFolder, "YoutubeUploader", "ApplicationSettings.xml")));
         }
 
         [Fact]
@@ -60,6 +66,42 @@ namespace YoutubeFileUploader.Tests
             Assert.Equal(5, Count(strOutput, "UploadRetrying:"));
             Assert.Equal(1, Count(strOutput, "UploadFinishedWithError:"));
             Assert.Empty(Uploaded("alice"));
+        }
+
+        [Fact]
+        public void EachFileHasItsOwnRetries()
+        {
+            string strLate = Path.Combine(m_strFolder, "late.mp4");
+            string strGone = Path.Combine(m_strFolder, "gone.mp4");
+            List<VideoUploadEX> uploadfilelist = new List<VideoUploadEX>();
+            foreach (string strFile in new string[] { strLate, strGone })
+            {
+                VideoUploadEX objItem = new VideoUploadEX();
+                objItem.UserName = "alice";
+                objItem.Password = "s3cret";
+                objItem.Filename = strFile;
+                uploadfilelist.Add(objItem);
+            }
+            VideoUploadEX objUpload = new VideoUploadEX();
+            ManualResetEvent objFinished = new ManualResetEvent(false);
+            int iRetries = 0;
+            objUpload.On_Upload_StatusChanged += delegate(object sender, UploadStatusType statusType, string strData, string strCurrentFileIfAny)
+            {
+                if (statusType == UploadStatusType.UploadRetrying && strCurrentFileIfAny == strLate)
+                {
+                    // The first file turns up after its first failure, so it is uploaded on a retry
+                    lock (uploadfilelist)
+                    {
+                        if (!File.Exists(strLate)) File.WriteAllBytes(strLate, new byte[1000]);
+                    }
+                }
+                if (statusType == UploadStatusType.UploadRetrying && strCurrentFileIfAny == strGone) iRetries++;
+                if (statusType == UploadStatusType.UploadFinishedWithError) objFinished.Set();
+            };
+            objUpload.Upload(uploadfilelist);
+            Assert.True(objFinished.WaitOne(60000));
+            Assert.Single(Uploaded("alice"));
+            Assert.Equal(5, iRetries);
         }
     }
 }

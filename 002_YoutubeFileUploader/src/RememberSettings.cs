@@ -57,6 +57,8 @@ namespace YoutubeFileUploader
             }
         }
 
+        // Kept out of the file, so that a Save after Load writes no plain password.
+        [XmlIgnore]
         public string DecriptPassword
         {
             get

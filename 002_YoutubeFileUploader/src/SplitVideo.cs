@@ -8,7 +8,7 @@ namespace YoutubeFileUploader
 {
     /// <summary>
     /// Splits each source video into segments of Duration minutes with ffmpeg, writing them to
-    /// DestinationFolderName as index.Format.
+    /// DestinationFolderName as sourcename_index.Format.
     /// </summary>
     class SplitVideo
     {     
@@ -124,6 +124,7 @@ namespace YoutubeFileUploader
                   foreach (string strstring in strSourcefilename)
                   {
                       m_bStillSpitting = true;
+                      t2 = new TimeSpan(0, 0, 0, 0);
                       Process procss;
                       string strVlcPath;
                       string output;
@@ -165,8 +166,8 @@ namespace YoutubeFileUploader
                       {
                           // Example: 3725 s with 600 s segments gives 6 full segments. The loop
                           // then runs 7 times (i = 0..6), the last one covering the remaining 125
-                          // s.
-                          int iSplittingFileCount = iTotalSeconds / iSplitDuration;
+                          // s. 1200 s gives 1, so the loop runs twice and no empty segment follows.
+                          int iSplittingFileCount = (iTotalSeconds - 1) / iSplitDuration;
                           int iRemainingSeconds = iTotalSeconds % iSplitDuration;
                           for (i = 0; i < iSplittingFileCount + 1; i++)
                           {
@@ -176,15 +177,15 @@ namespace YoutubeFileUploader
 
                               string sSourceFileName = string.Format("\"{0}\"", strstring);
 
-                              string sDestinationFileName = string.Format("\"{0}\"", strDestinationfolderName + "\\" + i + "." + strformat);
+                              string sDestinationFileName = string.Format("\"{0}\"", strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strstring) + "_" + i + "." + strformat);
 
-                              // t2 is the start offset of this segment and grows by t1 after each
-                              // one: 00:00:00, 00:10:00, 00:20:00, ...
+                              // t2 is the start offset of this segment, from 00:00:00 for each file,
+                              // and grows by t1 after each one: 00:00:00, 00:10:00, 00:20:00, ...
                               string sTime = String.Format("{0:00}:{1:00}:{2:00}", t2.Hours, t2.Minutes, t2.Seconds);
 
                               sArgs = "-sameq -ss " + sTime + " -t " + stradduration1 + " -i " + sSourceFileName + " " + sDestinationFileName;
                               m_procStartInfo = new ProcessStartInfo("ffmpeg", sArgs);
-                              m_strCurrentFileName = strDestinationfolderName + "\\" + i + "." + strformat;
+                              m_strCurrentFileName = strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strstring) + "_" + i + "." + strformat;
                               // Every segment path is appended. The list is only reset by
                               // assigning OutputFiles.
                               strOutputFiles.Add(m_strCurrentFileName);
@@ -210,6 +211,7 @@ namespace YoutubeFileUploader
 
                                   Thread.Sleep(1000);
                               }
+                              m_proc.Close();
 
                               t2 = t2.Add(t1);
                           }
@@ -241,6 +243,7 @@ namespace YoutubeFileUploader
                   foreach (string strstring in strSourcefilename)
                   {
                       m_bStillSpitting = true;
+                      t2 = new TimeSpan(0, 0, 0, 0);
                       Process procss;
                       string output;
                       StreamReader fromwhichthewerealreadyRead;
@@ -258,6 +261,7 @@ namespace YoutubeFileUploader
                       fromwhichthewerealreadyRead = procss.StandardError;
                       output = fromwhichthewerealreadyRead.ReadToEnd();
                       string duration = output.Substring(output.IndexOf("Duration: ") + ("Duration: ").Length, ("00:00:00.99".Length));
+                      procss.Close();
                       double dTotalSeconds = TimeSpan.Parse(duration).TotalSeconds;
 
                       int iTotalSeconds = Convert.ToInt32(dTotalSeconds);
@@ -265,7 +269,7 @@ namespace YoutubeFileUploader
                       int iSplitDuration = iSecondstobeSpitted * 60;
                       if (iTotalSeconds > iSplitDuration)
                       {
-                          int iSplittingFileCount = iTotalSeconds / iSplitDuration;
+                          int iSplittingFileCount = (iTotalSeconds - 1) / iSplitDuration;
                           int iRemainingSeconds = iTotalSeconds % iSplitDuration;
                           for (i = 0; i < iSplittingFileCount + 1; i++)
                           {
@@ -273,13 +277,13 @@ namespace YoutubeFileUploader
 
                               string sSourceFileName = string.Format("\"{0}\"", strstring);
 
-                              string sDestinationFileName = string.Format("\"{0}\"", strDestinationfolderName + "\\" + i + "." + strformat);
+                              string sDestinationFileName = string.Format("\"{0}\"", strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strstring) + "_" + i + "." + strformat);
 
                               string sTime = String.Format("{0:00}:{1:00}:{2:00}", t2.Hours, t2.Minutes, t2.Seconds);
 
                               sArgs = "-sameq -ss " + sTime + " -t " + stradduration1 + " -i " + sSourceFileName + " " + sDestinationFileName;
                               m_procStartInfo = new ProcessStartInfo("ffmpeg", sArgs);
-                              m_strCurrentFileName = strDestinationfolderName + "\\" + i + "." + strformat;
+                              m_strCurrentFileName = strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strstring) + "_" + i + "." + strformat;
                               strOutputFiles.Add(m_strCurrentFileName);
                               m_procStartInfo.RedirectStandardOutput = true;
                               m_procStartInfo.UseShellExecute = false;
@@ -296,6 +300,7 @@ namespace YoutubeFileUploader
 
                                   Thread.Sleep(1000);
                               }
+                              m_proc.Close();
 
                               t2 = t2.Add(t1);
                           }

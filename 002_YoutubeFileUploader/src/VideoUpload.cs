@@ -183,8 +183,14 @@ namespace YoutubeFileUploader
                 // The mutex is static, so appends from every instance and thread are serialized on
                 // the same Error.txt.
                 mutex.WaitOne();
-                File.AppendAllText("Error.txt", strErrorLog);
-                mutex.ReleaseMutex();
+                try
+                {
+                    File.AppendAllText("Error.txt", strErrorLog);
+                }
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
             }
             catch
             {
@@ -307,10 +313,10 @@ namespace YoutubeFileUploader
                     if (dr == DialogResult.OK)
                     {
                         UploadStatusChanged("Retring upload.....");
-                        // OK re-runs the whole list, from its first file, on a new thread.
-                        // OnUpLoadThread then points at that thread, and this loop still goes on
-                        // to the next file.
-                        this.Upload(files);
+                        // OK re-runs the list from this file on a new thread. OnUpLoadThread
+                        // then points at that thread, and this loop ends.
+                        this.Upload(files.GetRange(files.IndexOf(file), files.Count - files.IndexOf(file)));
+                        return;
                     }
                     else
                     {

@@ -249,10 +249,16 @@ namespace YoutubeFileUploader
                     strErrorToWrite = "\r\n" + DateTime.Now.ToShortDateString() + "  " + DateTime.Now.ToShortTimeString() + " " + strErrorTip;
                 }
                 mutex.WaitOne();
-                // Relative path, so the file is created in the process's current working
-                // directory.
-                File.AppendAllText("Error.txt", strErrorToWrite);
-                mutex.ReleaseMutex();
+                try
+                {
+                    // Relative path, so the file is created in the process's current working
+                    // directory.
+                    File.AppendAllText("Error.txt", strErrorToWrite);
+                }
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
             }
             catch
             { 
@@ -283,6 +289,7 @@ namespace YoutubeFileUploader
                 if (m_bStopUpload)
                     return;
                 m_strCurrentFile = upload.Filename;
+                m_iNoOfUploadTrials = 0;
 
                 LogViewToTextFile("Uploading File is" + m_strCurrentFile, null);
 
@@ -397,7 +404,7 @@ namespace YoutubeFileUploader
                     m_uploadRequest.Service.AsyncOperationProgress += new AsyncOperationProgressEventHandler(Progress);
                     m_uploadRequest.Service.AsyncOperationCompleted += new AsyncOperationCompletedEventHandler(OnDone);
                     m_uploadRequest.Service.InsertAsync(new Uri("https://uploads.gdata.youtube.com/feeds/api/users/default/uploads"), newVideo.AtomEntry, newVideo);
-                    // The counter only grows and is not reset when the next file starts.
+                    // The counter is reset by YoutubeUpload when the next file starts.
                     m_iNoOfUploadTrials = m_iNoOfUploadTrials + 1;
                     On_Upload_StatusChanged(this, UploadStatusType.UploadRetrying, e.Error.Message.ToString(), m_strCurrentFile);
                     LogViewToTextFile("Upload Failed,Retrying", e);
@@ -446,8 +453,14 @@ namespace YoutubeFileUploader
                     strErrorToWrite = "\r\n" + DateTime.Now.ToShortDateString() + "  " + DateTime.Now.ToShortTimeString() + " " + strErrorTip;
                 }
                 mutex.WaitOne();
-                File.AppendAllText("Error.txt", strErrorToWrite);
-                mutex.ReleaseMutex();
+                try
+                {
+                    File.AppendAllText("Error.txt", strErrorToWrite);
+                }
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
             }
             catch (Exception ex)
             {
