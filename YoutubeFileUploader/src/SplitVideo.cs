@@ -118,17 +118,14 @@ namespace YoutubeFileUploader
               TimeSpan t1 = new TimeSpan(0, 0, iduration, 0);  
               
               String stradduration = t1.ToString();
-              String stradduration1 = stradduration;
               try
               {
-                  foreach (string strstring in strSourcefilename)
+                  foreach (string strSourceFile in strSourcefilename)
                   {
                       m_bStillSpitting = true;
                       t2 = new TimeSpan(0, 0, 0, 0);
                       Process procss;
-                      string strVlcPath;
                       string output;
-                      StreamReader fromwhichthewerealreadyRead;
                       string args;
                       
                       procss = new System.Diagnostics.Process();
@@ -137,16 +134,14 @@ namespace YoutubeFileUploader
                       procss.StartInfo.RedirectStandardError = true;
                       // The probe runs ffmpeg.exe from the application folder. The segment command
                       // below starts "ffmpeg" by name.
-                      strVlcPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "ffmpeg.exe");
-                      procss.StartInfo.FileName = strVlcPath;
-                      args = "\"" + strstring + "\"";
+                      procss.StartInfo.FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "ffmpeg.exe");
+                      args = "\"" + strSourceFile + "\"";
                       procss.StartInfo.Arguments = "-i " + args;
                       procss.StartInfo.CreateNoWindow = true;
                       procss.Start();
                       // With only "-i" and no output file, ffmpeg reports the input and exits, so
                       // ReadToEnd returns once the probe process has finished.
-                      fromwhichthewerealreadyRead = procss.StandardError;
-                      output = fromwhichthewerealreadyRead.ReadToEnd();
+                      output = procss.StandardError.ReadToEnd();
                       // ffmpeg prints the media info, including "Duration: hh:mm:ss.cc", to
                       // stderr. The 11 characters after that marker are taken, e.g. "01:02:05.40",
                       // which parses to 3725.4 seconds.
@@ -156,10 +151,9 @@ namespace YoutubeFileUploader
                       double dTotalSeconds = TimeSpan.Parse(duration).TotalSeconds;
                       
                       int iTotalSeconds =Convert.ToInt32(dTotalSeconds);
-                      int iSecondstobeSpitted = Convert.ToInt32(strDuration);
                       // Duration is given in minutes and converted to seconds, e.g. "10" gives
                       // 600.
-                      int iSplitDuration = iSecondstobeSpitted * 60;
+                      int iSplitDuration = iduration * 60;
                       // A file no longer than one segment produces no output files and no progress
                       // report.
                       if (iTotalSeconds > iSplitDuration)
@@ -168,24 +162,23 @@ namespace YoutubeFileUploader
                           // then runs 7 times (i = 0..6), the last one covering the remaining 125
                           // s. 1200 s gives 1, so the loop runs twice and no empty segment follows.
                           int iSplittingFileCount = (iTotalSeconds - 1) / iSplitDuration;
-                          int iRemainingSeconds = iTotalSeconds % iSplitDuration;
                           for (i = 0; i < iSplittingFileCount + 1; i++)
                           {
                               // This must be set before Start, because the Exited handler clears
                               // it and the wait loop below depends on that.
                               m_bStillSpitting = true;
 
-                              string sSourceFileName = string.Format("\"{0}\"", strstring);
+                              string sSourceFileName = string.Format("\"{0}\"", strSourceFile);
 
-                              string sDestinationFileName = string.Format("\"{0}\"", strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strstring) + "_" + i + "." + strformat);
+                              string sDestinationFileName = string.Format("\"{0}\"", strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strSourceFile) + "_" + i + "." + strformat);
 
                               // t2 is the start offset of this segment, from 00:00:00 for each file,
                               // and grows by t1 after each one: 00:00:00, 00:10:00, 00:20:00, ...
                               string sTime = String.Format("{0:00}:{1:00}:{2:00}", t2.Hours, t2.Minutes, t2.Seconds);
 
-                              sArgs = "-sameq -ss " + sTime + " -t " + stradduration1 + " -i " + sSourceFileName + " " + sDestinationFileName;
+                              sArgs = "-sameq -ss " + sTime + " -t " + stradduration + " -i " + sSourceFileName + " " + sDestinationFileName;
                               m_procStartInfo = new ProcessStartInfo("ffmpeg", sArgs);
-                              m_strCurrentFileName = strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strstring) + "_" + i + "." + strformat;
+                              m_strCurrentFileName = strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strSourceFile) + "_" + i + "." + strformat;
                               // Every segment path is appended. The list is only reset by
                               // assigning OutputFiles.
                               strOutputFiles.Add(m_strCurrentFileName);
@@ -237,16 +230,14 @@ namespace YoutubeFileUploader
               TimeSpan t1 = new TimeSpan(0, 0, iduration, 0);
 
               String stradduration = t1.ToString();
-              String stradduration1 = stradduration;
               try
               {
-                  foreach (string strstring in strSourcefilename)
+                  foreach (string strSourceFile in strSourcefilename)
                   {
                       m_bStillSpitting = true;
                       t2 = new TimeSpan(0, 0, 0, 0);
                       Process procss;
                       string output;
-                      StreamReader fromwhichthewerealreadyRead;
                       string args;
 
                       procss = new System.Diagnostics.Process();
@@ -254,36 +245,33 @@ namespace YoutubeFileUploader
                       procss.StartInfo.ErrorDialog = false;
                       procss.StartInfo.RedirectStandardError = true;
                       procss.StartInfo.FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "ffmpeg.exe");
-                      args = "\"" + strstring + "\"";
+                      args = "\"" + strSourceFile + "\"";
                       procss.StartInfo.Arguments = "-i " + args;
                       procss.StartInfo.CreateNoWindow = true;
                       procss.Start();
-                      fromwhichthewerealreadyRead = procss.StandardError;
-                      output = fromwhichthewerealreadyRead.ReadToEnd();
+                      output = procss.StandardError.ReadToEnd();
                       string duration = output.Substring(output.IndexOf("Duration: ") + ("Duration: ").Length, ("00:00:00.99".Length));
                       procss.Close();
                       double dTotalSeconds = TimeSpan.Parse(duration).TotalSeconds;
 
                       int iTotalSeconds = Convert.ToInt32(dTotalSeconds);
-                      int iSecondstobeSpitted = Convert.ToInt32(strDuration);
-                      int iSplitDuration = iSecondstobeSpitted * 60;
+                      int iSplitDuration = iduration * 60;
                       if (iTotalSeconds > iSplitDuration)
                       {
                           int iSplittingFileCount = (iTotalSeconds - 1) / iSplitDuration;
-                          int iRemainingSeconds = iTotalSeconds % iSplitDuration;
                           for (i = 0; i < iSplittingFileCount + 1; i++)
                           {
                               m_bStillSpitting = true;
 
-                              string sSourceFileName = string.Format("\"{0}\"", strstring);
+                              string sSourceFileName = string.Format("\"{0}\"", strSourceFile);
 
-                              string sDestinationFileName = string.Format("\"{0}\"", strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strstring) + "_" + i + "." + strformat);
+                              string sDestinationFileName = string.Format("\"{0}\"", strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strSourceFile) + "_" + i + "." + strformat);
 
                               string sTime = String.Format("{0:00}:{1:00}:{2:00}", t2.Hours, t2.Minutes, t2.Seconds);
 
-                              sArgs = "-sameq -ss " + sTime + " -t " + stradduration1 + " -i " + sSourceFileName + " " + sDestinationFileName;
+                              sArgs = "-sameq -ss " + sTime + " -t " + stradduration + " -i " + sSourceFileName + " " + sDestinationFileName;
                               m_procStartInfo = new ProcessStartInfo("ffmpeg", sArgs);
-                              m_strCurrentFileName = strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strstring) + "_" + i + "." + strformat;
+                              m_strCurrentFileName = strDestinationfolderName + "\\" + Path.GetFileNameWithoutExtension(strSourceFile) + "_" + i + "." + strformat;
                               strOutputFiles.Add(m_strCurrentFileName);
                               m_procStartInfo.RedirectStandardOutput = true;
                               m_procStartInfo.UseShellExecute = false;
