@@ -143,19 +143,18 @@ namespace YoutubeFileUploader
                 {
                     // Uploading happens only in this block, so with no On_Split_Completed
                     // subscriber files are split but never uploaded.
-                    VideoUploadEX a = null;
                     bool bCancel = false;
-                    a = new VideoUploadEX();
-                    a.UserName = m_strYoutubeUsername;
-                    a.Password = m_strYoutubePassword;
-                    a.Title = m_videoInfo.VideoTitle;
-                    a.Tags = m_videoInfo.VideoTags;
-                    a.Description = m_videoInfo.Videodescription;
-                    a.Category = m_videoInfo.VideoCategory;
-                    a.Privacy = m_videoInfo.VideoPrivacy;
-                    a.Filename = m_videoInfo.VideoPath;
+                    VideoUploadEX videoUploadSettings = new VideoUploadEX();
+                    videoUploadSettings.UserName = m_strYoutubeUsername;
+                    videoUploadSettings.Password = m_strYoutubePassword;
+                    videoUploadSettings.Title = m_videoInfo.VideoTitle;
+                    videoUploadSettings.Tags = m_videoInfo.VideoTags;
+                    videoUploadSettings.Description = m_videoInfo.Videodescription;
+                    videoUploadSettings.Category = m_videoInfo.VideoCategory;
+                    videoUploadSettings.Privacy = m_videoInfo.VideoPrivacy;
+                    videoUploadSettings.Filename = m_videoInfo.VideoPath;
 
-                    this.On_Split_Completed(this, strVideoFile, ref a, ref bCancel);
+                    this.On_Split_Completed(this, strVideoFile, ref videoUploadSettings, ref bCancel);
                     if (bCancel)
                     {
                         return;
@@ -166,22 +165,22 @@ namespace YoutubeFileUploader
             {
                 //Raise Upload started event
                 this.On_Status_Changed(this,StatusType.UploadStarted, "Uploading " + strOutputFile + " ...");
-                // Each part gets its own item with the settings' title, tags, description,
-                // category and privacy, so that a's one run uploads every part once.
+                // Each part gets its own item with the settings' title, tags, description, category
+                // and privacy, so that one run of videoUploadSettings uploads every part once.
                 VideoUploadEX objPart = new VideoUploadEX();
-                objPart.UserName = a.UserName;
-                objPart.Password = a.Password;
-                objPart.Title = a.Title;
-                objPart.Tags = a.Tags;
-                objPart.Description = a.Description;
-                objPart.Category = a.Category;
-                objPart.Privacy = a.Privacy;
+                objPart.UserName = videoUploadSettings.UserName;
+                objPart.Password = videoUploadSettings.Password;
+                objPart.Title = videoUploadSettings.Title;
+                objPart.Tags = videoUploadSettings.Tags;
+                objPart.Description = videoUploadSettings.Description;
+                objPart.Category = videoUploadSettings.Category;
+                objPart.Privacy = videoUploadSettings.Privacy;
                 objPart.Filename = strOutputFile;
                 uploadfilelist.Add(objPart);
                  //Raise Upload Completed event
                 this.On_Status_Changed(this, StatusType.UploadCompleted, "Uploaded " + strOutputFile);
             }
-            a.Upload(uploadfilelist);
+            videoUploadSettings.Upload(uploadfilelist);
         }
     }
         }
