@@ -300,11 +300,11 @@ namespace YoutubeFileUploader
                 YouTubeRequestSettings settings = new YouTubeRequestSettings("youtubeuploader", developerKey, strUserName, strPassword);
                 m_uploadRequest = new YouTubeRequest(settings);
                 Google.YouTube.Video newVideo = new Video();
-                strTitle = (upload).Title; 
-                strTags = (upload).Tags;
-                strDescription = (upload).Description;
-                strCategory = (upload).Category;
-                strPrivacy = (upload).Privacy;
+                strTitle = upload.Title;
+                strTags = upload.Tags;
+                strDescription = upload.Description;
+                strCategory = upload.Category;
+                strPrivacy = upload.Privacy;
                 strFilenames = upload.strFilenames;
 
                 newVideo.Title = strTitle;
@@ -351,15 +351,12 @@ namespace YoutubeFileUploader
         {
             try
             {
-                string progressdata;
-                progressdata = (e).ProgressPercentage.ToString();
+                string progressdata = e.ProgressPercentage.ToString();
                 On_Upload_StatusChanged(this, UploadStatusType.Uploading, progressdata, m_strCurrentFile);
-                string strFinished;
                 // The single-file event is raised only when the reported percentage is exactly 99.
                 if (progressdata == "99")
                 {
-                    strFinished = "Finished";
-                    m_strFinished = strFinished;
+                    m_strFinished = "Finished";
                     On_Upload_StatusChanged(this, UploadStatusType.SingleFileUploaded, m_strFinished, m_strCurrentFile);
                 }
             }
@@ -381,7 +378,7 @@ namespace YoutubeFileUploader
                     if (m_iUploadRetyCount == m_iNoOfUploadTrials)
                     {
                         Uploadingerror = true;
-                        On_Upload_StatusChanged(this, UploadStatusType.UploadFinishedWithError, e.Error.Message.ToString(), m_strCurrentFile);
+                        On_Upload_StatusChanged(this, UploadStatusType.UploadFinishedWithError, e.Error.Message, m_strCurrentFile);
                         LogViewToTextFile("Upload Failed", e);
                         return;
                     }
@@ -406,7 +403,7 @@ namespace YoutubeFileUploader
                     m_uploadRequest.Service.InsertAsync(new Uri("https://uploads.gdata.youtube.com/feeds/api/users/default/uploads"), newVideo.AtomEntry, newVideo);
                     // The counter is reset by YoutubeUpload when the next file starts.
                     m_iNoOfUploadTrials = m_iNoOfUploadTrials + 1;
-                    On_Upload_StatusChanged(this, UploadStatusType.UploadRetrying, e.Error.Message.ToString(), m_strCurrentFile);
+                    On_Upload_StatusChanged(this, UploadStatusType.UploadRetrying, e.Error.Message, m_strCurrentFile);
                     LogViewToTextFile("Upload Failed,Retrying", e);
                 }
                 else
