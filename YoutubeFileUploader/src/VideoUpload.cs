@@ -269,16 +269,16 @@ namespace YoutubeFileUploader
                     UploadStatusChanged("Uploading  " + strFileWithExtension);
 
                     ShellFile shellFile = ShellFile.FromFilePath(strFilenames);
-                    double nanoseconds;
-                    // Duration comes in 100-nanosecond units, so dividing by 10,000,000 gives
-                    // seconds: 6,000,000,000 becomes 600 s. A duration with no value gives an
-                    // empty string, which parses as 0 and passes the check below.
-                    double.TryParse(shellFile.Properties.System.Media.Duration.Value.ToString(), out nanoseconds);
-                    nanoseconds /= 10000000;
-                    double d = Convert.ToInt32(nanoseconds);
+                    double dDuration;
+                    // Duration comes in 100-nanosecond units, ticks, so dividing by the ticks per
+                    // second gives seconds: 6,000,000,000 becomes 600 s. A duration with no value
+                    // gives an empty string, which parses as 0 and passes the check below.
+                    double.TryParse(shellFile.Properties.System.Media.Duration.Value.ToString(), out dDuration);
+                    dDuration /= TimeSpan.TicksPerSecond;
+                    double dSeconds = Convert.ToInt32(dDuration);
                     // 720 seconds is twelve minutes; anything at or over that is refused without
                     // uploading.
-                    if (d < 720)
+                    if (dSeconds < 720)
                     {
                         // The timeout is in milliseconds, so 99,999,999 allows about 27.8 hours
                         // per upload.
