@@ -50,8 +50,7 @@ namespace YoutubeFileUploader
         public void Save()
         {
             string FolderName = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            string DirPath = System.IO.Path.Combine(FolderName, "YoutubeUploader");
-            FolderName = DirPath;
+            FolderName = System.IO.Path.Combine(FolderName, "YoutubeUploader");
             // Does nothing when the folder exists; the FileStream below needs it.
             System.IO.Directory.CreateDirectory(FolderName);
              FileStream _fs = null;
@@ -87,8 +86,7 @@ namespace YoutubeFileUploader
         {
             FileStream fs = null;
             string FolderName = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            string DirPath = System.IO.Path.Combine(FolderName, "YoutubeUploader");
-            FolderName = DirPath;
+            FolderName = System.IO.Path.Combine(FolderName, "YoutubeUploader");
             System.IO.Directory.CreateDirectory(FolderName);
             try
             {

@@ -128,9 +128,8 @@ namespace YoutubeFileUploader
                 //Load the settings from the saved file
                 Obj = (RememberSettings)objSerializer.Deserialize(objFileStream);
                 Username = Obj.Username;
-                string strDecriptPassword = Obj.Password;
-                this.strDecriptPassword = Decryption(strDecriptPassword);
-                Obj.Password = this.strDecriptPassword;
+                strDecriptPassword = Decryption(Obj.Password);
+                Obj.Password = strDecriptPassword;
                 AutologinStatus = Obj.AutologinStatus;
                 return Obj;
                 }
@@ -172,11 +171,11 @@ namespace YoutubeFileUploader
           }
       }
 
-      private static TripleDES CreateDES(string m_strKey)
+      private static TripleDES CreateDES(string strKey)
       {
           MD5 md5 = new MD5CryptoServiceProvider();
           TripleDES des = new TripleDESCryptoServiceProvider();
-          des.Key = md5.ComputeHash(Encoding.Unicode.GetBytes(m_strKey));
+          des.Key = md5.ComputeHash(Encoding.Unicode.GetBytes(strKey));
           des.IV = new byte[des.BlockSize / 8];
           return des;
       }

@@ -108,8 +108,7 @@ namespace YoutubeFileUploader
         public void SavevideoDetails(List<VideoInfo> VideoInfolist)
         {
             string FolderName = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            string DirPath = System.IO.Path.Combine(FolderName, "YoutubeUploader");
-            FolderName = DirPath;
+            FolderName = System.IO.Path.Combine(FolderName, "YoutubeUploader");
             System.IO.Directory.CreateDirectory(FolderName);
             FileStream fs = null;
             XmlSerializer serializer = null;
@@ -139,15 +138,13 @@ namespace YoutubeFileUploader
         {
             FileStream fs = null;
             string FolderName = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            string DirPath = System.IO.Path.Combine(FolderName, "YoutubeUploader");
-            FolderName = DirPath;
+            FolderName = System.IO.Path.Combine(FolderName, "YoutubeUploader");
             System.IO.Directory.CreateDirectory(FolderName);
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(List<VideoInfo>));
                 fs = new FileStream(FolderName + "//videoApplicationSettings.xml", FileMode.Open);
-                List<VideoInfo> VideoDetails = (List<VideoInfo>)serializer.Deserialize(fs);
-                return VideoDetails;
+                return (List<VideoInfo>)serializer.Deserialize(fs);
             }
             catch (Exception)
             {
