@@ -23,7 +23,7 @@ namespace RalneVo
 		    // A failing result, such as no connection point for this interface, surfaces as a
 		    // COMException and leaves the sink list unset.
 		    m_ConnectionPointContainer.FindConnectionPoint(ref iid, out pCP);
-		    m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pCP;
+		    m_ConnectionPoint = pCP;
 		    m_aEventSinkHelpers = new ArrayList();
 	    }
 
